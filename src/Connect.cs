@@ -43,6 +43,20 @@ using Actify.XView3D;
             }
 
             /// <summary>
+            /// Adds the Model Compare button, disabled until a document with a viewer is activated,
+            /// and hooks the application's events.
+            /// </summary>
+            void CustomizeSFProUI()
+            {
+                m_mainBt = m_spinfireApp.AddCommandBarButton("Model Compare");
+                m_mainBt.enabled = false;
+                m_mc2MenuID = m_mainBt.ID;
+
+                m_spinfireApp.DocumentActivate += new DocumentActivateEventHandler(m_spinfireApp_DocumentActivate);
+                m_spinfireApp.CommandBarExecute += new CommandBarExecuteEventHandler(m_spinfireApp_CommandBarExecute);
+            }
+
+            /// <summary>
             /// Before switching to the new document, close any open dialog through its cancel
             /// button so it never keeps working against the previous document's view.
             /// </summary>

@@ -355,6 +355,30 @@ namespace ModelCompare2
 		#endregion
 
         /// <summary>
+        /// Binds the dialog to the active document and its viewer. The viewer events are first
+        /// unhooked from the previous viewer, so each reaches the dialog once however often it is
+        /// opened.
+        /// </summary>
+        public void setContext(Actify.SpinFirePro.Application app, Actify.XView3D.IXView xv)
+        {
+            if(m_currentXV != null)
+            {
+                m_currentXV.Pick -= new Actify.XView3D.PickEventHandler(m_currentXV_Pick);
+                m_currentXV.HilightedPart -= new Actify.XView3D.HilightedPartEventHandler(m_currentXV_HilightedPart);
+            }
+            m_spinfireApp = app;
+            m_currentXV = xv as Actify.XView3D.XView;
+            m_currentXV.Pick += new Actify.XView3D.PickEventHandler(m_currentXV_Pick);
+            m_currentXV.HilightedPart += new Actify.XView3D.HilightedPartEventHandler(m_currentXV_HilightedPart);
+
+            m_currentDocNameLb.Text = m_spinfireApp.ActiveDocument.Name;
+            m_restoreViewID = m_currentXV.NewView();
+            m_currentXV.ViewCaptureGeoState( m_restoreViewID, m_currentXV.SceneGetRootNode() );
+            m_compareSetFlag = false;
+            updateUI();
+        }
+
+        /// <summary>
         /// Does two jobs. During picking it only leaves pick mode. Otherwise it discards the
         /// comparison and restores the scene.
         /// </summary>
