@@ -50,9 +50,10 @@ namespace ModelCompare2
         private SelectNode				                        m_selectNode = ModelCompareDlg.SelectNode.SelectNode_None;
         private int                                     m_restoreViewID = - 1;
         /// <summary>
-        /// The two compare-set IDs passed to the viewer. They always hold 3 and 4 in some order.
-        /// UpdateCompareExplain tests for 3 to choose its wording, so other values would make the
-        /// text wrong.
+        /// The two compare-set IDs passed to the compare calls. They always hold 3 and 4 in some
+        /// order, while the parts of set #1 always stay in the viewer's set 3 and those of set #2
+        /// in set 4. UpdateCompareExplain tests for 3 to choose its wording, so other values would
+        /// make the text wrong.
         /// </summary>
         private int                                     m_firstSetID    = 3;
         private int                                     m_secondSetID   = 4;
@@ -631,7 +632,7 @@ namespace ModelCompare2
                     // SceneGetSFNodeFromID use it to find the node again.
                     m_compareSet1.Items.Add(new ModelCompareNodeItem(node.Name, InstanceGuid) );
                     
-                    this.m_currentXV.CompareSetAdd( m_firstSetID, node ); 
+                    this.m_currentXV.CompareSetAdd( 3, node ); 
                     // The part stays hidden until a comparison runs, so the remaining parts can
                     // still be picked.
                     node.Hide( true );
@@ -651,7 +652,7 @@ namespace ModelCompare2
                     node = m_currentXV.SceneGetSFNodeFromID(InstanceGuid, 0) as Actify.XView3D.sf_node;
                     m_compareSet2.Items.Add(new ModelCompareNodeItem(node.Name, InstanceGuid) );
                     
-                    this.m_currentXV.CompareSetAdd( m_secondSetID, node ); 
+                    this.m_currentXV.CompareSetAdd( 4, node ); 
                     node.Hide( true );
                     
                     m_Add1Bt.Enabled = true;
@@ -691,7 +692,7 @@ namespace ModelCompare2
                     
                     m_compareSet1.Items.Add(new ModelCompareNodeItem(node.Name, InstanceGuid) );
                     
-                    this.m_currentXV.CompareSetAdd( m_firstSetID, node ); 
+                    this.m_currentXV.CompareSetAdd( 3, node ); 
 
                     node.Hide( true );
                     
@@ -709,7 +710,7 @@ namespace ModelCompare2
                     
                     m_compareSet2.Items.Add(new ModelCompareNodeItem(node.Name, InstanceGuid) );
                     
-                    this.m_currentXV.CompareSetAdd( m_secondSetID, node ); 
+                    this.m_currentXV.CompareSetAdd( 4, node ); 
                     node.Hide( true );
                     
                     m_Add2Bt.Enabled = true;
@@ -859,7 +860,7 @@ namespace ModelCompare2
 
 			node.Hide( false );
 		
-			m_currentXV.CompareSetRemove( m_firstSetID, node );
+			m_currentXV.CompareSetRemove( 3, node );
 			m_compareSet1.Items.Remove(item);
             updateUI();
 
@@ -888,7 +889,7 @@ namespace ModelCompare2
 
 			node.Hide( false );
 		
-			m_currentXV.CompareSetRemove( m_secondSetID, node );
+			m_currentXV.CompareSetRemove( 4, node );
 			m_compareSet2.Items.Remove(item);
             updateUI();
 
