@@ -79,7 +79,6 @@ namespace HostExample
         private void m_commandBt_Click(object sender, EventArgs e)
         {
             m_app.ExecuteCommand(((SFCommandBarButton)((Button)sender).Tag).ID);
-            RefreshView();
         }
 
         private void m_partsLb_MouseClick(object sender, MouseEventArgs e)
@@ -87,7 +86,6 @@ namespace HostExample
             int index = m_partsLb.IndexFromPoint(e.Location);
             if (index >= 0)
                 m_view.ClickPart(m_view.Parts[index]);
-            RefreshView();
         }
 
         private void m_view_Changed(object sender, EventArgs e)

@@ -82,7 +82,7 @@ namespace Actify.XView3D
                 Parts.Add(new sf_node(this, name, Parts.Count + 1, Guid.NewGuid().ToString()));
         }
 
-        public void OnChanged()
+        internal void OnChanged()
         {
             if (Changed != null)
                 Changed(this, EventArgs.Empty);
