@@ -475,6 +475,7 @@ namespace ModelCompare2
 				this.Hide();
                 m_currentXV.PickingType( "None" );
             }
+            viewDlg.Dispose();
         }
 
         /// <summary>
@@ -811,6 +812,7 @@ namespace ModelCompare2
 			colorDlg.Color = m_AddMatColBt.BackColor;
 			colorDlg.ShowDialog( this ) ;
 			m_AddMatColBt.BackColor = colorDlg.Color;
+			colorDlg.Dispose();
 
             UpdateCompareDisplay();
 		}
@@ -823,6 +825,7 @@ namespace ModelCompare2
 			colorDlg.Color = m_RemMatColBt.BackColor;
 			colorDlg.ShowDialog( this ) ;
 			m_RemMatColBt.BackColor = colorDlg.Color;
+			colorDlg.Dispose();
 
             UpdateCompareDisplay();
 
